@@ -35,6 +35,9 @@ public class JobTests
         Play(frames + " Mouse0");
     }
 
+    /// <summary>The direction of a full launch (charge 200): the camera's forward with its small upward bias.</summary>
+    static Vector3 FullLaunch => (Vector3.up * (0.65f * (1 - 200f / 210)) + Camera.main.transform.forward).normalized;
+
     static Collider Plane(Vector3 normal) =>
         Engine.objects.Select(o => o.GetComponent<Collider>()).First(c => c != null && Vector3.Dot(c.normal, normal) > 0.99f);
 
@@ -137,8 +140,7 @@ public class JobTests
     {
         Charge(60, "look 90 -30");
         Play("");
-        Vector3 along = Vector3.up * (0.65f * (1 - 200f / 210)) + Camera.main.transform.forward;
-        Assert.InRange(Vector3.Angle(along, Velocity), 0, 0.2f);
+        Assert.InRange(Vector3.Angle(FullLaunch, Velocity), 0, 0.2f);
         Assert.InRange(Velocity.magnitude, 195, 200);
         Assert.True(slinging.isSlinging);
     }
@@ -181,12 +183,11 @@ public class JobTests
     public void Wall_and_ceiling_reflect_the_launch(float pitch, string keys, float normalY, float normalZ, float bounciness)
     {
         Charge(60, "look 0 " + pitch);
-        Vector3 launch = (Vector3.up * (0.65f * (1 - 200f / 210)) + Camera.main.transform.forward).normalized;
         for (int i = 0; i < 30 && !movePlayer.touchWall && !movePlayer.ceiling; i++)
         {
             Play(keys);
         }
-        Near(Vector3.Reflect(launch, new Vector3(0, normalY, normalZ)) * 200 * bounciness, Velocity, 0.05f);
+        Near(Vector3.Reflect(FullLaunch, new Vector3(0, normalY, normalZ)) * 200 * bounciness, Velocity, 0.05f);
     }
 
     [Theory]
