@@ -115,6 +115,11 @@ public class movePlayer : MonoBehaviour
                 rb.velocity += velChange * (60 * Time.deltaTime);
             }
         }
+
+        // Contacts are counted over all of a frame's collision messages and cleared once here.
+        ground = 0;
+        ceil = 0;
+        wall = 0;
     }
 
     public void disableMovement()
@@ -158,8 +163,7 @@ public class movePlayer : MonoBehaviour
             }
         }
 
-        // Counters are reset after each check, so state reflects only this contact batch; with
-        // several colliders the last one processed wins.
+        // Counts add up over every collider touched this frame, so ground and wall can both be set.
         checkCollisions();
     }
 
@@ -196,10 +200,6 @@ public class movePlayer : MonoBehaviour
         {
             touchWall = false;
         }
-
-        ground = 0;
-        ceil = 0;
-        wall = 0;
     }
 
     void OnCollisionExit(Collision collision)

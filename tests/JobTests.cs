@@ -67,6 +67,12 @@ public class JobTests
         Begin();
         Play("Space");
         Assert.Equal(40, Velocity.y);
+
+        // Standing against the wall is still standing on the floor.
+        Begin();
+        Play("40 W");
+        Play("Space");
+        Assert.Equal(40, Velocity.y);
     }
 
     [Fact]
