@@ -47,20 +47,22 @@ public class aimer : MonoBehaviour
                 }
             }
 
+            // Clamped as the launch clamps it on release.
+            float charge = Mathf.Clamp(sling.getChargeStrength(), 0, 200);
+
             for (int i = 1; i < 10; i ++)
             {
-                // Adding the body forward to the camera forward gives a vector up to length 2, so
-                // the dots spread further when both look the same way.
+                // Adding the body forward to the camera forward gives a vector up to length 2.
                 float vec = (transform.forward + Camera.main.transform.forward).magnitude;
                 
                 print(vec);
                 
-                // The vertical drop grows as (5.98 * deltaTime)^i; at 60 fps the base is about
-                // 0.1, so later dots fall less, not more.
+                // Dot i is where the launch carries the player i frames on: along the launch
+                // direction at the charge, dropping (5.98 * t)^2, about gravity's 0.5 * 72 * t^2.
                 circle[i].transform.position = transform.position +
-                (transform.forward + Camera.main.transform.forward) * (i/sling.getChargeStrength())
-                 * (sling.getChargeStrength() - (i * (0.5f * Time.deltaTime))) 
-                 - new Vector3(0, Mathf.Pow(5.98f * Time.deltaTime, (float)i), 0);
+                (Vector3.up * 0.65f * (1 - charge / 210) + Camera.main.transform.forward).normalized * (i * Time.deltaTime)
+                 * (charge - (i * (0.5f * Time.deltaTime))) 
+                 - new Vector3(0, Mathf.Pow(5.98f * i * Time.deltaTime, 2), 0);
             }
         }
 

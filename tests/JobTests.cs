@@ -225,19 +225,21 @@ public class JobTests
         }
     }
 
+    /// <summary>Dot i stands where the launch carries the player i frames after release.</summary>
     [Fact]
-    public void Aim_dots_show_ahead_while_charging_and_hide_after()
+    public void Aim_dots_show_the_flight_while_charging_and_hide_after()
     {
-        Charge(10, "");
-        Vector3 player = Program.player.transform.position;
-        GameObject[] dots = Engine.objects.Where(o => o.GetComponent<MeshRenderer>()?.enabled == true).ToArray();
+        Charge(60, "look 180 0");
+        Vector3[] dots = Engine.objects.Where(o => o.GetComponent<MeshRenderer>()?.enabled == true).Select(o => o.transform.position).ToArray();
         Assert.Equal(9, dots.Length);
-        for (int i = 1; i <= 9; i++)
-        {
-            Near(player + new Vector3(0, 0, 2 * i), dots[i - 1].transform.position, 0.1f);
-        }
+        Vector3 start = Program.player.transform.position;
         Play("");
         Assert.DoesNotContain(Engine.objects, o => o.GetComponent<MeshRenderer>()?.enabled == true);
+        foreach (Vector3 dot in dots)
+        {
+            Play("");
+            Near(dot, Program.player.transform.position, 0.06f * (dot - start).magnitude);
+        }
     }
 
     [Fact]
