@@ -123,6 +123,8 @@ public class slinging : MonoBehaviour {
 
             // Each frame horizontal speed is scaled by slingFrict and vertical by 0.995.
             rb.velocity -= ( rb.velocity - new Vector3(rb.velocity.x * slingFrict, rb.velocity.y * (1 *  0.995f), rb.velocity.z * slingFrict)) * (60 * Time.deltaTime);
+            // The steering impulses are horizontal speed too, so they wear off alike.
+            midAirMove *= 1 - (1 - slingFrict) * (60 * Time.deltaTime);
 
             moveWhileSling();
 
@@ -256,8 +258,8 @@ public class slinging : MonoBehaviour {
     }
 
     /// <summary>
-    /// Key down adds an impulse of 20 along a flat direction and key up removes it, so holding
-    /// gives a steady offset.
+    /// Key down adds an impulse of 20 along a flat direction and key up removes what drag has left
+    /// of it.
     /// </summary>
     void moveWhileSling()
     {

@@ -180,7 +180,7 @@ public class JobTests
         Near(Dragged(before + toward), Velocity, 0.25f);
         before = Velocity;
         Play("");
-        Near(Dragged(before) - toward * 20, Velocity, 0.25f);
+        Near(Dragged(before) - toward * (20 * 0.99f * 0.99f), Velocity, 0.25f);
     }
 
     [Theory]

@@ -56,6 +56,7 @@ namespace UnityEngine
         public float x, y;
 
         public static Vector2 zero => default;
+        public static Vector2 operator *(Vector2 a, float d) => new Vector2 { x = a.x * d, y = a.y * d };
     }
 
     public struct Quaternion
