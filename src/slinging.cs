@@ -159,7 +159,7 @@ public class slinging : MonoBehaviour {
                     slingStrength *= bounciness;
 
                     // Frame count for the cooldown; at 60 fps this is 18.
-                    bouncedOffWall = (int)(18 * 60 * Time.deltaTime);
+                    bouncedOffWall = (int)(18 / (60 * Time.deltaTime));
 
                     midAirMove = Vector2.zero;
                 }
@@ -180,7 +180,7 @@ public class slinging : MonoBehaviour {
 
                     slingStrength *= bounciness;
 
-                    bouncedOffCeil = (int)(16 * 60 * Time.deltaTime);
+                    bouncedOffCeil = (int)(16 / (60 * Time.deltaTime));
 
                     midAirMove = Vector2.zero;
                 }
@@ -210,7 +210,7 @@ public class slinging : MonoBehaviour {
 
                     Debug.DrawRay(transform.position, movePlayer.getGroundNormal(), Color.grey, 5, false);
 
-                    bouncedOffGround = (int)(13 * 60 * Time.deltaTime);
+                    bouncedOffGround = (int)(13 / (60 * Time.deltaTime));
 
                     isBouncing = true;
 
