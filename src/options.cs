@@ -19,9 +19,9 @@ public class options : MonoBehaviour
 
     void checkRestart()
     {
-        if(Input.GetKey(KeyCode.R))
+        if(Input.GetKeyDown(KeyCode.R))
         {
-            // Held R reloads scene 0 every frame it is down.
+            // A press of R reloads scene 0 once, however long it is held.
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         }
     }
