@@ -47,8 +47,10 @@ public class aimer : MonoBehaviour
                 }
             }
 
-            // Clamped as the launch clamps it on release.
+            // Clamped as the launch clamps it on release, and the launch's direction with its
+            // upward bias.
             float charge = Mathf.Clamp(sling.getChargeStrength(), 0, 200);
+            Vector3 launchDir = (Vector3.up * 0.65f * (1 - charge / 210) + Camera.main.transform.forward).normalized;
 
             for (int i = 1; i < 10; i ++)
             {
@@ -60,7 +62,7 @@ public class aimer : MonoBehaviour
                 // Dot i is where the launch carries the player i frames on: along the launch
                 // direction at the charge, dropping (5.98 * t)^2, about gravity's 0.5 * 72 * t^2.
                 circle[i].transform.position = transform.position +
-                (Vector3.up * 0.65f * (1 - charge / 210) + Camera.main.transform.forward).normalized * (i * Time.deltaTime)
+                launchDir * (i * Time.deltaTime)
                  * (charge - (i * (0.5f * Time.deltaTime))) 
                  - new Vector3(0, Mathf.Pow(5.98f * i * Time.deltaTime, 2), 0);
             }
