@@ -122,7 +122,7 @@ public class slinging : MonoBehaviour {
             slingFrict -= (slingFrict * 0.0001f) * (60 * Time.deltaTime);
 
             // Each frame horizontal speed is scaled by slingFrict and vertical by 0.995.
-            rb.velocity -= ( rb.velocity - new Vector3(rb.velocity.x * slingFrict, rb.velocity.y * (1 *  0.995f), rb.velocity.z * slingFrict)) * (60 * Time.deltaTime);
+            rb.velocity -= ( rb.velocity - new Vector3(rb.velocity.x * slingFrict, rb.velocity.y * 0.995f, rb.velocity.z * slingFrict)) * (60 * Time.deltaTime);
             // The steering impulses are horizontal speed too, so they wear off alike.
             midAirMove *= 1 - (1 - slingFrict) * (60 * Time.deltaTime);
 
@@ -263,10 +263,7 @@ public class slinging : MonoBehaviour {
     /// </summary>
     void moveWhileSling()
     {
-        Vector3 vel = rb.velocity;
-
-        Vector3 cameraForwardNoY = transform.forward;
-        cameraForwardNoY = new Vector3(cameraForwardNoY.x, 0, transform.forward.z).normalized;
+        Vector3 cameraForwardNoY = new Vector3(transform.forward.x, 0, transform.forward.z).normalized;
 
         if(Input.GetKeyDown(KeyCode.S))
         {
