@@ -70,9 +70,8 @@ public class movePlayer : MonoBehaviour
             {
                 Vector3 vel = rb.velocity;
 
-                Vector3 cameraForwardNoY = transform.forward;
                 // Flattened forward so looking up or down does not slow walking.
-                cameraForwardNoY = new Vector3(cameraForwardNoY.x, 0, transform.forward.z).normalized;
+                Vector3 cameraForwardNoY = new Vector3(transform.forward.x, 0, transform.forward.z).normalized;
 
                 vel.x = (cameraForwardNoY.x * Input.GetAxisRaw("Vertical") + transform.right.x * Input.GetAxisRaw("Horizontal")) * speed;
                 vel.z = (cameraForwardNoY.z * Input.GetAxisRaw("Vertical") + transform.right.z * Input.GetAxisRaw("Horizontal")) * speed;
@@ -106,11 +105,11 @@ public class movePlayer : MonoBehaviour
 
                 // Unlike walking, this forward keeps the camera pitch, so forward input can steer
                 // vertically.
-                Vector3 cameraForwardNoY = new Vector3(transform.forward.x, Camera.main.transform.forward.y, transform.forward.z).normalized;
+                Vector3 cameraForward = new Vector3(transform.forward.x, Camera.main.transform.forward.y, transform.forward.z).normalized;
 
-                velChange.x = (cameraForwardNoY.x * Input.GetAxisRaw("Vertical") + transform.right.x * Input.GetAxisRaw("Horizontal")) * 20 * 0.05f;
-                velChange.z = (cameraForwardNoY.z * Input.GetAxisRaw("Vertical") + transform.right.z * Input.GetAxisRaw("Horizontal")) * 20 * 0.05f;
-                velChange.y = (cameraForwardNoY.y * Input.GetAxisRaw("Vertical") + transform.right.y * Input.GetAxisRaw("Horizontal")) * 20 * 0.05f;
+                velChange.x = (cameraForward.x * Input.GetAxisRaw("Vertical") + transform.right.x * Input.GetAxisRaw("Horizontal")) * 20 * 0.05f;
+                velChange.z = (cameraForward.z * Input.GetAxisRaw("Vertical") + transform.right.z * Input.GetAxisRaw("Horizontal")) * 20 * 0.05f;
+                velChange.y = (cameraForward.y * Input.GetAxisRaw("Vertical") + transform.right.y * Input.GetAxisRaw("Horizontal")) * 20 * 0.05f;
 
                 rb.velocity += velChange * (60 * Time.deltaTime);
             }
