@@ -16,7 +16,7 @@ public class slinging : MonoBehaviour {
     Rigidbody rb;
 
     Vector3 slingDir;
-    Vector3 previousPosSlingDir;
+    Vector3 previousSlingDir;
     Vector3 movingDirection;
 
     int bouncedOffWall, bouncedOffGround, bouncedOffCeil;
@@ -25,7 +25,7 @@ public class slinging : MonoBehaviour {
 
     float slingFrict;
 
-    float timee;
+    float sampleTimer;
 
     float bounciness;
 
@@ -48,18 +48,18 @@ public class slinging : MonoBehaviour {
         sling();
         enableBounceOff();
 
-        if(timee < 0.35f)
+        if(sampleTimer < 0.35f)
         {
-            timee += Time.deltaTime;
+            sampleTimer += Time.deltaTime;
         }
 
         else
         {
             // Every 0.35 s the velocity is sampled so a ground bounce can reflect the approach
             // direction rather than the current, already-stopped one.
-            previousPosSlingDir = rb.velocity;
+            previousSlingDir = rb.velocity;
 
-            timee = 0;
+            sampleTimer = 0;
         }
     }
 
@@ -107,7 +107,7 @@ public class slinging : MonoBehaviour {
 
             rb.velocity += slingDir * slingStrength;
 
-            previousPosSlingDir = rb.velocity;
+            previousSlingDir = rb.velocity;
         }
     }
 
@@ -152,7 +152,7 @@ public class slinging : MonoBehaviour {
 
                     slingDir = Vector3.Reflect(slingDir.normalized, movePlayer.getWallNormal());
 
-                    previousPosSlingDir = slingDir;
+                    previousSlingDir = slingDir;
 
                     // A bounce without Space held leaves strength times 0.1, often dropping it to
                     // 10 or below and ending the sling.
@@ -176,7 +176,7 @@ public class slinging : MonoBehaviour {
 
                     slingDir = Vector3.Reflect(slingDir.normalized, movePlayer.getCeilNormal());
 
-                    previousPosSlingDir = slingDir;
+                    previousSlingDir = slingDir;
 
                     slingStrength *= bounciness;
 
@@ -192,17 +192,17 @@ public class slinging : MonoBehaviour {
             // Ground bounces need Space and a strength above 75.
             if (Input.GetKey(KeyCode.Space) && movePlayer.grounded && slingStrength > 75)
             {
-                print(Vector3.Angle(previousPosSlingDir.normalized, movePlayer.getGroundNormal()) - 90);
+                print(Vector3.Angle(previousSlingDir.normalized, movePlayer.getGroundNormal()) - 90);
 
-                if(Vector3.Angle(previousPosSlingDir.normalized, movePlayer.getGroundNormal()) - 90 > 0)
+                if(Vector3.Angle(previousSlingDir.normalized, movePlayer.getGroundNormal()) - 90 > 0)
                 {
-                    Debug.DrawRay(transform.position, previousPosSlingDir.normalized, Color.magenta, 5, false);
+                    Debug.DrawRay(transform.position, previousSlingDir.normalized, Color.magenta, 5, false);
 
-                    rb.velocity = Vector3.Reflect(previousPosSlingDir.normalized, movePlayer.getGroundNormal()) * slingStrength * bounciness;
+                    rb.velocity = Vector3.Reflect(previousSlingDir.normalized, movePlayer.getGroundNormal()) * slingStrength * bounciness;
 
-                    slingDir = Vector3.Reflect(previousPosSlingDir.normalized, movePlayer.getGroundNormal());
+                    slingDir = Vector3.Reflect(previousSlingDir.normalized, movePlayer.getGroundNormal());
 
-                    previousPosSlingDir = slingDir;
+                    previousSlingDir = slingDir;
 
                     slingStrength *= bounciness;
 
